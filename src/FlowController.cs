@@ -94,7 +94,7 @@ public class FlowController : MonoBehaviour {
 
             if (useSpecial)
             {
-                if (delta2 == 0)
+                if (delta2 == 0 && speed < 0)
                 {
                     if (destroyOnEnd)
                     {

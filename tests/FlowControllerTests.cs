@@ -69,6 +69,15 @@ public class FlowControllerTests {
 	}
 
 	[Fact]
+	public void OneShotPassAtSpeedZeroStandsStill() {
+		flow.speed = 0;
+		flow.useSpecial = true;
+		gameObject.SendMessage("Start");
+		Play(3);
+		Assert.True(flow.enabled);
+	}
+
+	[Fact]
 	public void ResetRestoresDefaultsAndRevealTime() {
 		flow.speed = 3;
 		gameObject.SendMessage("Start");
