@@ -8,7 +8,7 @@ public class FlowController : MonoBehaviour {
     public AnimationCurve alphaCurve = AnimationCurve.Linear(0, 1, 1, 1);
     public AnimationCurve revealCurve = AnimationCurve.Linear(0, -1, 1, 1);
     public bool useSpecial;
-    private float revealDelta;
+    private float revealTime;
     public bool destroyOnEnd;
 
     private string flowTag = "FlowTag";
@@ -23,7 +23,7 @@ public class FlowController : MonoBehaviour {
     void Reset() {
         speed = 0.1f;
 		phaseLength = 0.5f;
-        revealDelta = 0;
+        revealTime = 0;
     }
 
 	void Start() { 
@@ -43,7 +43,7 @@ public class FlowController : MonoBehaviour {
 
     void Update()
     {
-        revealDelta += Time.deltaTime;
+        revealTime += Time.deltaTime;
 
 		if(speed > 0) {
 			delta1 += Time.deltaTime * speed;
@@ -140,7 +140,7 @@ public class FlowController : MonoBehaviour {
         }
         else
         {
-            material.SetFloat("_RevealSize", revealCurve.Evaluate(revealDelta));
+            material.SetFloat("_RevealSize", revealCurve.Evaluate(revealTime));
         }
     }
 }
