@@ -107,8 +107,7 @@ public class FlowController : MonoBehaviour {
 
                 delta1 = delta2;
                 // Alpha is sampled by magnitude because delta2 is negative here.
-                float a = delta2 < 0 ? delta2 * -1 : delta2;
-                color.a = alphaCurve.Evaluate(a);
+                color.a = alphaCurve.Evaluate(delta2 < 0 ? -delta2 : delta2);
             }
             else
             {
